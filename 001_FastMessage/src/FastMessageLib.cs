@@ -1,0 +1,31 @@
+namespace FastMessage
+{
+    using System.Net;
+    using System.Net.Sockets;
+    using System.Security.Principal;
+    using System.Text;
+
+    public class FastMessageLib
+    {
+        public static readonly int puerto = 9900;
+
+        public static void SendMessage(Message msg)
+        {
+            using (UdpClient dClient = new UdpClient())
+            {
+                // ASCII turns every non-ASCII character, such as accented letters, into '?'.
+                byte[] bSend = Encoding.ASCII.GetBytes(msg.DataGram);
+
+                // The limited broadcast address reaches every host on the local segment only;
+                // routers do not forward it.
+                IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse("255.255.255.255"), puerto);
+
+                dClient.Send(bSend, bSend.Length, endPoint);                
+            }
+        }
+        public static string GetOrigen()
+        {
+            return WindowsIdentity.GetCurrent().Name;
+        }
+    }
+}
