@@ -17,8 +17,8 @@ namespace FastMessage
                 byte[] bSend = Encoding.ASCII.GetBytes(msg.DataGram);
 
                 // The limited broadcast address reaches every host on the local segment only;
-                // routers do not forward it.
-                IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse("255.255.255.255"), puerto);
+                // routers do not forward it. The environment variable fastmessage, when set, gives another address.
+                IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse(System.Environment.GetEnvironmentVariable("fastmessage") ?? "255.255.255.255"), puerto);
 
                 dClient.Send(bSend, bSend.Length, endPoint);                
             }

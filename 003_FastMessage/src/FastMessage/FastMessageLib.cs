@@ -12,7 +12,8 @@ namespace FastMessage
             using (UdpClient udp = new UdpClient())
             {
                 byte[] packet = Encoding.ASCII.GetBytes(msg.DataGram);
-                IPEndPoint remoteEndPoint = new IPEndPoint(IPAddress.Parse("255.255.255.255"), puerto);
+                // The environment variable fastmessage, when set, gives the address instead of the broadcast one.
+                IPEndPoint remoteEndPoint = new IPEndPoint(IPAddress.Parse(System.Environment.GetEnvironmentVariable("fastmessage") ?? "255.255.255.255"), puerto);
                 udp.Send(packet, packet.Length, remoteEndPoint);
             }
         }
