@@ -93,7 +93,7 @@ namespace FastMessage
 
         public static string GetOrigen()
         {
-            return GetDominioNombre()[1];
+            return GetDominioNombre().Last();
         }
 
         public static string[] GetDominioNombre()
