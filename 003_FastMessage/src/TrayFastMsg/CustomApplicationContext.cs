@@ -85,7 +85,9 @@ namespace TrayFastMsg
                 MethodInfo mi = typeof(NotifyIcon).GetMethod("ShowContextMenu",
                     BindingFlags.Instance | BindingFlags.NonPublic);
 
-                mi.Invoke(this.notifyIcon, null);
+                // Mono's NotifyIcon has no ShowContextMenu: there the menu is shown at the cursor
+                if (mi != null) mi.Invoke(this.notifyIcon, null);
+                else this.notifyIcon.ContextMenuStrip.Show(Cursor.Position);
             }
         }
 
@@ -124,7 +126,10 @@ namespace TrayFastMsg
                 // should be visible
                 Visible = true,
 
+                // the menu, whose Exit item quits
+                ContextMenuStrip = new ContextMenuStrip(),
             };
+            this.notifyIcon.ContextMenuStrip.Items.Add("Exit", null, this.exitItem_Click);
 
             // Attach double click event to show the dialog
             this.notifyIcon.DoubleClick += this.notifyIcon_DoubleClick;
