@@ -31,18 +31,21 @@ public class NSISTask : Task
         string tempFilePath = Path.GetTempFileName();
         // The name is reserved then freed so the compiler can create the log file itself via /O.
         File.Delete(tempFilePath);
-        Process process = Process.Start(NSISEngine, "/O\"" + tempFilePath+"\" \""+ SourceFile + "\"");
-        // Polls every half second until the compiler exits; there is no timeout.
-        while (!process.HasExited) { Thread.Sleep(500); }
-        if (process.ExitCode != 0)
+        using (Process process = Process.Start(NSISEngine, "/O\"" + tempFilePath+"\" \""+ SourceFile + "\""))
         {
-            string[] lines = File.ReadAllLines(tempFilePath);
-            // Reports the last two log lines against the script, last line first; needs at least
-            // two lines.
-            Log.LogError("","","", SourceFile, 0, 0, 0, 0, "MakeNSIS returned an error: {0}. {1}", lines[lines.Length-1], lines[lines.Length - 2] );
-            return false;
+            // Polls every half second until the compiler exits; there is no timeout.
+            while (!process.HasExited) { Thread.Sleep(500); }
+            if (process.ExitCode != 0)
+            {
+                string[] lines = File.ReadAllLines(tempFilePath);
+                File.Delete(tempFilePath);
+                // Reports the last two log lines against the script, last line first; needs at least
+                // two lines.
+                Log.LogError("","","", SourceFile, 0, 0, 0, 0, "MakeNSIS returned an error: {0}. {1}", lines[lines.Length-1], lines[lines.Length - 2] );
+                return false;
+            }
         }
-        
+        File.Delete(tempFilePath);
         return true;
     }
 
