@@ -53,11 +53,13 @@ namespace FastMessage
             GetEscucha();
             CancellationTokenSource cts = new CancellationTokenSource();
             CancellationToken ct = cts.Token;
+            // Bound here, so that a port in use throws to the caller
+            UdpClient udpClient = new UdpClient(Puerto);
             
             Task.Factory.StartNew(() =>
             {
                 ct.ThrowIfCancellationRequested();
-                using (UdpClient udpClient = new UdpClient(Puerto))
+                using (udpClient)
                 {
                     while (!ct.IsCancellationRequested) Lectura(udpClient, ct);
                     udpClient.Close();
@@ -115,7 +117,12 @@ namespace FastMessage
                     .Cast<SecurityIdentifier>()
                     .Where(w => w.BinaryLength > 12);
                 var groups = sids.AsParallel().Select(
-                    w => w.Translate(typeof(NTAccount)).Value).ToList();
+                    w =>
+                    {
+                        // A SID that names no account stays a SID, which is no group of the domain
+                        try { return w.Translate(typeof(NTAccount)).Value; }
+                        catch (IdentityNotMappedException) { return w.Value; }
+                    }).ToList();
                 grupos.AddRange(groups
                     .Where(c => c.StartsWith(dominio))
                     .Select(c => c.Substring(dominio.Length)));
