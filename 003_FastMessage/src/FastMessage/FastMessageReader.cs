@@ -70,7 +70,7 @@ namespace FastMessage
         private void Lectura(UdpClient udpClient, CancellationToken ct)
         {
             var asynchResult = udpClient.BeginReceive(null, null);
-            while ((!ct.IsCancellationRequested))
+            while (!ct.IsCancellationRequested)
             {
                 
                 bool success = asynchResult.AsyncWaitHandle.WaitOne(timeToWait);
