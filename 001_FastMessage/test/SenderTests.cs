@@ -29,7 +29,7 @@ namespace FastMessage.Tests
         [Fact]
         public void SendsOneDatagramAndShowsUsageOtherwise()
         {
-            using (var listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, 9900)))
+            using (var listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, FastMessageLib.puerto)))
             {
                 listener.Client.ReceiveTimeout = 5000;
                 Assert.Equal("", Run("ana", "root;otros", "hola a todos"));
